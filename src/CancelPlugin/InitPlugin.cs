@@ -1,3 +1,4 @@
+using Autofac;
 using Plugin.Extension;
 using CancelPlugin.App.Handlers.IikoIntegration;
 using Resto.Front.Api;
@@ -72,7 +73,7 @@ namespace CancelPlugin
                     {
                         ShutdownMode = ShutdownMode.OnExplicitShutdown,
                         MainWindow = new WidgetView(),
-                        StartupUri = new Uri("/CancelPlugin;component/App/Wpf/View/WidgetView.xaml", UriKind.Relative)
+                        StartupUri = new Uri("/CancelPlugin;component/View/WidgetView.xaml", UriKind.Relative)
                     };
                     
                     // Handler unsubscribes itself after the first Startup so the signal is set

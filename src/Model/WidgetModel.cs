@@ -89,7 +89,7 @@ namespace CancelPlugin.App.Wpf.Model
             IOrderModel order = null;
 
             causeInfo.Screen.Router.Navigate.Execute(new AcceptAnimationViewModel(causeInfo.Screen,
-                causeInfo.OrderNumber, causeInfo.HeightControl));
+                causeInfo.OrderNumber, causeInfo.HeightControl)).Subscribe();
 
             Task.Run(() =>
             {
@@ -162,7 +162,7 @@ namespace CancelPlugin.App.Wpf.Model
                             $"Could not find order [id: {causeInfo.OrderId}] in plugin list");
 
 
-                var toCancelOrder = PluginContext.Operations.GetDeliveryOrderById(order.OrderId)
+                IDeliveryOrder toCancelOrder = PluginContext.Operations.GetDeliveryOrderById(order.OrderId)
                                     ?? throw new ArgumentNullException(nameof(toCancelOrder),
                                         $"Failed to get order #{order.OrderNumber}");
 
@@ -181,7 +181,7 @@ namespace CancelPlugin.App.Wpf.Model
                 {
                     RxOrderHelper.NavigateOrder.OnNext(causeInfo.OrderId);
                     causeInfo.Screen.Router.Navigate.Execute(new DocumentationLinkViewModel(causeInfo.Screen,
-                        causeInfo.HeightControl));
+                        causeInfo.HeightControl)).Subscribe();
                     return;
                 }
 
@@ -227,7 +227,7 @@ namespace CancelPlugin.App.Wpf.Model
             {
                 RxOrderHelper.NavigateOrder.OnNext(causeInfo.OrderId);
                 causeInfo.Screen.Router.Navigate.Execute(new DocumentationLinkViewModel(causeInfo.Screen,
-                    causeInfo.HeightControl));
+                    causeInfo.HeightControl)).Subscribe();
                 return;
             }
             catch (ArgumentNullException exception)
@@ -260,7 +260,7 @@ namespace CancelPlugin.App.Wpf.Model
             // The animation starts at once while the card is flagged ten seconds later, in step
             // with the removal delay in ConfirmOrder.
             causeInfo.Screen.Router.Navigate.Execute(new CancelAnimationViewModel(causeInfo.Screen,
-                causeInfo.OrderNumber, causeInfo.HeightControl));
+                causeInfo.OrderNumber, causeInfo.HeightControl)).Subscribe();
         }
 
 
@@ -369,11 +369,9 @@ namespace CancelPlugin.App.Wpf.Model
 
                         if (updOrder != null && _cancelStatus.Contains(deliveryOrder.Status))
                         {
-                            // This toggles the flag instead of setting it, so a second closed or
-                            // deleted update for the same card clears it again. CancelCause is
-                            // read without a null check, and a null value drops into the warning
-                            // below.
-                            updOrder.IsDeleted = !updOrder.IsDeleted;
+                            // CancelCause is read without a null check, and a null value drops
+                            // into the warning below.
+                            updOrder.IsDeleted = true;
 
                             PluginContext.Logger.Information("Order #{OrderNumber} was canceled due to: {Cause}",
                                 updOrder.OrderNumber, deliveryOrder.CancelCause.Name);

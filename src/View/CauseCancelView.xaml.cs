@@ -4,6 +4,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using CancelPlugin.App.Wpf.Model;
 using CancelPlugin.App.Wpf.ViewModel;
 using Unit = System.Reactive.Unit;
 
@@ -40,6 +41,16 @@ namespace CancelPlugin.App.Wpf.View
                 // Wires the back button to the view model command, which also controls whether the
                 // button is enabled.
                 this.BindCommand(ViewModel, vm => vm.NavigateBackCommand, v => v.ButtonBackNavigate)
+                    .DisposeWith(d);
+                // Each cause is shown by its Name (DisplayMemberPath in the XAML).
+                this.OneWayBind(ViewModel, vm => vm.DeliveryCancelCauses, v => v.DeliveryCancelCauseList.ItemsSource)
+                    .DisposeWith(d);
+                // Choosing a cause sends its name to the command, which opens the dish picker or
+                // the comment screen.
+                this.WhenAnyValue(v => v.DeliveryCancelCauseList.SelectedItem)
+                    .OfType<DeliveryCancelCauseDto>()
+                    .Select(c => c.Name)
+                    .InvokeCommand(this, v => v.ViewModel.NavigateToCauseCommand)
                     .DisposeWith(d);
             });
         }
