@@ -20,8 +20,16 @@ namespace CancelPlugin.App.Wpf.View
             InitializeComponent();
 
             _configurationService = Plugin.Extension.ServiceProvider.Container.Resolve<IConfigurationService>();
-            // An empty config.json reads as null; the defaults are edited then.
-            _settings = _configurationService.GetPluginSettings() ?? new PluginSettingsDto();
+            // An empty config.json reads as null; the defaults are edited then. The loaded settings
+            // also reach the widget through Settings, so a copy is edited and the widget sees the
+            // change only when it is saved.
+            var loaded = _configurationService.GetPluginSettings() ?? new PluginSettingsDto();
+            _settings = new PluginSettingsDto
+            {
+                MinutesToChangeStatus = loaded.MinutesToChangeStatus,
+                StepTimeTransferDelivery = loaded.StepTimeTransferDelivery,
+                StepTimeTransferPreorder = loaded.StepTimeTransferPreorder
+            };
             DataContext = _settings;
 
             // A failed save keeps the dialog open so the values are not lost.

@@ -19,7 +19,7 @@ namespace CancelPlugin.App.Wpf.ViewModel
         {
             this.WhenAnyValue(x => x.Order)
                 .Where(q => q != null)
-                .Subscribe(order => Router.NavigateAndReset.Execute(new OrderViewModel(this, order)).Subscribe())
+                .Subscribe(order => Router.NavigateAndReset.Execute(new OrderViewModel(this, order)))
                 .DisposeWith(_disposable);
         }
 
