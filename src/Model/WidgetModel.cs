@@ -89,7 +89,7 @@ namespace CancelPlugin.App.Wpf.Model
             IOrderModel order = null;
 
             causeInfo.Screen.Router.Navigate.Execute(new AcceptAnimationViewModel(causeInfo.Screen,
-                causeInfo.OrderNumber, causeInfo.HeightControl)).Subscribe();
+                causeInfo.OrderNumber, causeInfo.HeightControl));
 
             Task.Run(() =>
             {
@@ -181,7 +181,7 @@ namespace CancelPlugin.App.Wpf.Model
                 {
                     RxOrderHelper.NavigateOrder.OnNext(causeInfo.OrderId);
                     causeInfo.Screen.Router.Navigate.Execute(new DocumentationLinkViewModel(causeInfo.Screen,
-                        causeInfo.HeightControl)).Subscribe();
+                        causeInfo.HeightControl));
                     return;
                 }
 
@@ -227,7 +227,7 @@ namespace CancelPlugin.App.Wpf.Model
             {
                 RxOrderHelper.NavigateOrder.OnNext(causeInfo.OrderId);
                 causeInfo.Screen.Router.Navigate.Execute(new DocumentationLinkViewModel(causeInfo.Screen,
-                    causeInfo.HeightControl)).Subscribe();
+                    causeInfo.HeightControl));
                 return;
             }
             catch (ArgumentNullException exception)
@@ -260,7 +260,7 @@ namespace CancelPlugin.App.Wpf.Model
             // The animation starts at once while the card is flagged ten seconds later, in step
             // with the removal delay in ConfirmOrder.
             causeInfo.Screen.Router.Navigate.Execute(new CancelAnimationViewModel(causeInfo.Screen,
-                causeInfo.OrderNumber, causeInfo.HeightControl)).Subscribe();
+                causeInfo.OrderNumber, causeInfo.HeightControl));
         }
 
 
