@@ -5,7 +5,10 @@ using Autofac;
 using CancelPlugin.App.Wpf.Interface;
 using CancelPlugin.App.Wpf.Model;
 using CancelPlugin.App.Wpf.Resource.Localization;
+using CancelPlugin.App.Wpf.Services;
 using Plugin.Extension;
+using Resto.Front.Api.InMemory;
+using Serilog;
 using Xunit;
 
 namespace CancelPlugin.Tests
@@ -45,6 +48,18 @@ namespace CancelPlugin.Tests
                 Assert.Equal((3, 20, 45), (loaded.MinutesToChangeStatus, loaded.StepTimeTransferDelivery, loaded.StepTimeTransferPreorder));
                 Assert.Same(loaded, notified);
             }
+        }
+
+        [Fact]
+        public void Save_FailedWrite_ReturnsFalseWithoutNotifying()
+        {
+            var host = new InMemoryHost(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), null);
+            var service = new ConfigurationService(host, host, new LoggerConfiguration().CreateLogger());
+            var notified = false;
+            service.Settings.Subscribe(_ => notified = true);
+
+            Assert.False(service.Save(new PluginSettingsDto()));
+            Assert.False(notified);
         }
     }
 }

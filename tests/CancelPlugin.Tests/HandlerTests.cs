@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reactive.Disposables;
+using Autofac;
 using CancelPlugin.App.Handlers.IikoIntegration;
 using CancelPlugin.App.Wpf.Resource.Localization;
 using Plugin.Extension;
@@ -25,6 +26,12 @@ namespace CancelPlugin.Tests
             Assert.Single(disposables);
             disposables.Dispose();
             Assert.Equal(before, TestHost.Host.Buttons.Count);
+        }
+
+        [Fact]
+        public void Start_WithoutOperationService_Stops()
+        {
+            Assert.Throws<ArgumentNullException>(() => PluginContext.Initializing(new ContainerBuilder().Build()));
         }
 
         [Fact]
