@@ -18,18 +18,24 @@ namespace CancelPlugin
 
         public CancelPluginEntry(IPluginHost host)
         {
-            ServiceProvider.AddInstance(host.Operations);
-            ServiceProvider.AddInstance(host.Notifications);
-            ServiceProvider.AddInstance(host.IntegrationService);
-            ServiceProvider.AddInstance(host.Licensing);
-            ServiceProvider.AddInstance(host.Credentials);
-            ServiceProvider.AddInstance<Serilog.ILogger>(new LoggerConfiguration()
+            AddHost(host, new LoggerConfiguration()
                 .WriteTo.File(Path.Combine(host.IntegrationService.GetConfigsDirectoryPath(), "logs", "CancelPlugin.log"),
                     rollingInterval: RollingInterval.Day)
                 .CreateLogger());
 
             Locator.CurrentMutable.RegisterViewsForViewModels(typeof(CancelPluginEntry).Assembly);
             _plugin = new InitPlugin(new CompositeDisposable());
+        }
+
+        /// <summary> Registers the host's services and the logger that PluginContext resolves. </summary>
+        internal static void AddHost(IPluginHost host, Serilog.ILogger logger)
+        {
+            ServiceProvider.AddInstance(host.Operations);
+            ServiceProvider.AddInstance(host.Notifications);
+            ServiceProvider.AddInstance(host.IntegrationService);
+            ServiceProvider.AddInstance(host.Licensing);
+            ServiceProvider.AddInstance(host.Credentials);
+            ServiceProvider.AddInstance(logger);
         }
 
         public void Dispose()

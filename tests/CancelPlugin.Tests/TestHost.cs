@@ -36,12 +36,7 @@ namespace CancelPlugin.Tests
             host.CancelCauses.Add(GuestRefused);
             host.CancelCauses.Add(DeleteData);
 
-            ServiceProvider.AddInstance(host.Operations);
-            ServiceProvider.AddInstance(host.Notifications);
-            ServiceProvider.AddInstance(host.IntegrationService);
-            ServiceProvider.AddInstance(host.Licensing);
-            ServiceProvider.AddInstance(host.Credentials);
-            ServiceProvider.AddInstance<ILogger>(new LoggerConfiguration().CreateLogger());
+            CancelPluginEntry.AddHost(host, new LoggerConfiguration().CreateLogger());
             ServiceProvider.AddSingleTone<IConfigurationService, ConfigurationService>();
             ServiceProvider.AddSingleTone<IOrderService, OrderService>();
             PluginContext.Initializing(ServiceProvider.Container);
