@@ -117,12 +117,15 @@ namespace CancelPlugin.App.Wpf.Model
                 }
                 catch (Exception exception)
                 {
+                    PluginContext.Operations.AddErrorMessage($"Error confirming order: {causeInfo.OrderNumber}",
+                        "CancelPlugin");
                     PluginContext.Logger.Warning(exception, "Failed while sending order to kitchen : {ExMessage}",
                         exception.Message);
+                    return;
                 }
 
-                // The card is flagged even when the kitchen step failed, as long as it was found
-                // in the list; the polling loop removes flagged cards on its next pass.
+                // The card is flagged only when the kitchen step succeeded; a failed one keeps the
+                // card. The polling loop removes flagged cards on its next pass.
                 if (order != null)
                 {
                     order.IsDeleted = true;
@@ -369,12 +372,11 @@ namespace CancelPlugin.App.Wpf.Model
 
                         if (updOrder != null && _cancelStatus.Contains(deliveryOrder.Status))
                         {
-                            // CancelCause is read without a null check, and a null value drops
-                            // into the warning below.
+                            // A closed order has no cancel cause, so the cause is logged empty.
                             updOrder.IsDeleted = true;
 
                             PluginContext.Logger.Information("Order #{OrderNumber} was canceled due to: {Cause}",
-                                updOrder.OrderNumber, deliveryOrder.CancelCause.Name);
+                                updOrder.OrderNumber, deliveryOrder.CancelCause?.Name);
                         }
                     }
                 }

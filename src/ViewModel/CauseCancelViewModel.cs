@@ -44,15 +44,15 @@ namespace CancelPlugin.App.Wpf.ViewModel
             HostScreen = screen;
             Height = actualHeight;
             
-            this.WhenAnyValue(x => x.OrderNumber)
+            this.WhenAnyValue(x => x._order.OrderNumber)
                 .Where(q=>q != 0)
                 .Subscribe(q => OrderNumber = q)
                 .DisposeWith(_disposable);
             
-            // Back is enabled only while the router stack holds at least one entry, so an empty
-            // stack never attempts NavigateBack.
+            // Back is enabled only while the router stack holds a screen below this one, so back
+            // never pops the only screen.
             var hasBack = this.WhenAnyValue(x => x.HostScreen.Router.NavigationStack.Count)
-                .Select(c => c > 0);
+                .Select(c => c > 1);
             _navigateBack = ReactiveCommand.CreateFromObservable(() => HostScreen.Router.NavigateBack.Execute()
                 , hasBack ).DisposeWith(_disposable);
             

@@ -43,7 +43,7 @@ namespace CancelPlugin.App.Wpf.ViewModel
             UrlPathSegment = $"/CauseComment?{order.OrderId}";
             
             var hasBack = this.WhenAnyValue(x => x.HostScreen.Router.NavigationStack.Count)
-                .Select(c => c > 0);
+                .Select(c => c > 1);
             
             _navigateBack = ReactiveCommand.CreateFromObservable(() => HostScreen.Router.NavigateBack.Execute(),
                 hasBack).DisposeWith(_disposable);

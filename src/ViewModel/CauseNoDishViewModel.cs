@@ -49,7 +49,7 @@ namespace CancelPlugin.App.Wpf.ViewModel
             UrlPathSegment = $"/CauseNoDish?{order.OrderId}";
             
             var hasBack = this.WhenAnyValue(x => x.HostScreen.Router.NavigationStack.Count)
-                .Select(c => c > 0);
+                .Select(c => c > 1);
             _navigateBack = ReactiveCommand.CreateFromObservable(() => HostScreen.Router.NavigateBack.Execute(),
                 hasBack).DisposeWith(_disposable);
             

@@ -33,9 +33,9 @@ namespace CancelPlugin.App.Wpf.ViewModel
             // link setting shows only on a new instance.
             QrCode = Setting.LinkQrCode.GetQrCode(150);
 
-            // Back is enabled only while the navigation stack is non-empty.
+            // Back is enabled only while the navigation stack holds a screen below this one.
             var hasBack = this.WhenAnyValue(x => x.HostScreen.Router.NavigationStack.Count)
-                .Select(c => c > 0);
+                .Select(c => c > 1);
             
             _navigateBack = ReactiveCommand.CreateFromObservable(() => HostScreen.Router.NavigateBack.Execute(),
                 hasBack).DisposeWith(_disposable);

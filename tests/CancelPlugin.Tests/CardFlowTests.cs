@@ -51,8 +51,10 @@ namespace CancelPlugin.Tests
         [Fact]
         public void Cancel_ListsVisibleCauses_AndRoutesByCause()
         {
-            var (card, _) = OpenCard(TestHost.Dish("Пицца"));
+            var (card, order) = OpenCard(TestHost.Dish("Пицца"));
             var causes = OpenCauses(card);
+
+            Assert.Equal(order.OrderNumber, causes.OrderNumber);
 
             Assert.Equal(new[] { "Гость отказался", "Удаление данных ресторана", "Блюда нет" },
                 causes.DeliveryCancelCauses.Select(c => c.Name));
