@@ -5,6 +5,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using CancelPlugin.App.Wpf.Model;
 using CancelPlugin.App.Wpf.ViewModel;
 using System.Windows.Media.Animation;
 using CancelPlugin.App.Wpf.Helpers;
@@ -22,23 +23,23 @@ namespace CancelPlugin.App.Wpf.View
         /// Order is a dependency property so parent XAML can bind an order into each card; changes
         /// reach the view model through the subscription below.
         /// </summary>
-        public static readonly DependencyProperty OrderProperty = DependencyProperty.Register(nameof(Order), typeof(CancelPlugin.App.Wpf.Model.OrderModel), typeof(CardView), new PropertyMetadata(default, OrderPropertyChange));
+        public static readonly DependencyProperty OrderProperty = DependencyProperty.Register(nameof(Order), typeof(OrderModel), typeof(CardView), new PropertyMetadata(default, OrderPropertyChange));
 
         private static void OrderPropertyChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (d is CardView view)
-                view.Order = (CancelPlugin.App.Wpf.Model.OrderModel)e.NewValue;
+                view.Order = (OrderModel)e.NewValue;
         }
 
-        public CancelPlugin.App.Wpf.Model.OrderModel Order
+        public OrderModel Order
         {
-            get => (CancelPlugin.App.Wpf.Model.OrderModel)GetValue(OrderProperty);
+            get => (OrderModel)GetValue(OrderProperty);
             set => SetValue(OrderProperty, value);
         }
         
-        public CancelPlugin.App.Wpf.ViewModel.CardViewModel ViewModel
+        public CardViewModel ViewModel
         {
-            get => (CancelPlugin.App.Wpf.ViewModel.CardViewModel)GetValue(ViewModelProperty);
+            get => (CardViewModel)GetValue(ViewModelProperty);
             set => SetValue(ViewModelProperty, value);
         }
         

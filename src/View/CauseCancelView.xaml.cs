@@ -21,7 +21,7 @@ namespace CancelPlugin.App.Wpf.View
         /// </summary>
         public static readonly DependencyProperty ViewModelProperty = DependencyProperty.Register(nameof(ViewModel), typeof(CauseCancelViewModel), typeof(CauseCancelView));
         
-        public CancelPlugin.App.Wpf.ViewModel.CauseCancelViewModel ViewModel
+        public CauseCancelViewModel ViewModel
         {
             get => (CauseCancelViewModel)GetValue(ViewModelProperty);
             set => SetValue(ViewModelProperty, value);
