@@ -303,9 +303,9 @@ namespace CancelPlugin.App.Wpf.Model
             Application.Current.Dispatcher.Invoke(() =>
             {
                 CountOrder = orders.Count();
-                NewOrdersCount = orders.Where(q => q.Status == DeliveryOrderStatus.New).ToList().Count;
-                OverdueOrdersCount = orders.Where(q => q.Status == DeliveryOrderStatus.Overdue).ToList().Count;
-                PendingOrdersCount = orders.Where(q => q.Status == DeliveryOrderStatus.Pending).ToList().Count;
+                NewOrdersCount = orders.Count(q => q.Status == DeliveryOrderStatus.New);
+                OverdueOrdersCount = orders.Count(q => q.Status == DeliveryOrderStatus.Overdue);
+                PendingOrdersCount = orders.Count(q => q.Status == DeliveryOrderStatus.Pending);
 
                 // The summary status takes the most urgent state: overdue, then pending, then new.
                 // An empty list shows New; a non-empty list with none of these keeps its previous
@@ -336,9 +336,8 @@ namespace CancelPlugin.App.Wpf.Model
 
         private void ChangeOrders(EntityChangedEventArgs<IOrder> entityChangedEventArgs)
         {
-            var baseOrder = entityChangedEventArgs.Entity;
             // Only delivery orders are tracked; all other order changes are ignored.
-            if (!(baseOrder is IDeliveryOrder deliveryOrder)) return;
+            if (!(entityChangedEventArgs.Entity is IDeliveryOrder deliveryOrder)) return;
 
             Application.Current.Dispatcher.Invoke(() =>
             {
@@ -400,9 +399,8 @@ namespace CancelPlugin.App.Wpf.Model
             {
                 OrderList.Clear();
                 OrderList.AddRange(PluginContext.Operations
-                    .GetDeliveryOrders().Where(orders => _useStatus.Contains(orders.Status) &&
-                                                         orders.Items.Where(item => item.Status != OrderItemStatus.Added)
-                                                             .ToList().Count == 0)
+                    .GetDeliveryOrders().Where(order => _useStatus.Contains(order.Status) &&
+                                                        order.Items.Count(item => item.Status != OrderItemStatus.Added) == 0)
                     .Select(o => o.GetOrderCard(settings))
                     .OrderBy(x => x.CreateTimeOrder)
                     .ToList());

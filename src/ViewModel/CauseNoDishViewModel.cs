@@ -71,7 +71,7 @@ namespace CancelPlugin.App.Wpf.ViewModel
         /// </summary>
         public CauseNoDishViewModel()
         {
-            var canceledDish = new ObservableCollectionExtended<OrderDishDto>
+            DishList = new ObservableCollectionExtended<OrderDishDto>
             {
                 new OrderDishDto
                 {
@@ -94,7 +94,6 @@ namespace CancelPlugin.App.Wpf.ViewModel
                     Count = 3, NameDish = "Test dish 55555555", PositionId = Guid.NewGuid(), Price = 1234
                 }
             };
-            DishList = canceledDish;
             OrderNumber = 111111;
         }
         
