@@ -28,8 +28,8 @@ namespace CancelPlugin
         {
             _disposables = disposables;
             
-            ServiceProvider.AddSingleTone<IConfigurationService, ConfigurationService>();
-            ServiceProvider.AddSingleTone<IOrderService, OrderService>();
+            ServiceProvider.AddSingleton<IConfigurationService, ConfigurationService>();
+            ServiceProvider.AddSingleton<IOrderService, OrderService>();
                         
             // Must run after the registrations above so the container can resolve IOrderService;
             // the logger used on the next line also comes from here.

@@ -14,7 +14,7 @@ namespace Plugin.Extension
 
         public static IContainer Container => LazyContainer.Value;
 
-        public static void AddSingleTone<TService, TImplementation>() where TImplementation : TService
+        public static void AddSingleton<TService, TImplementation>() where TImplementation : TService
         {
             Builder.RegisterType<TImplementation>().As<TService>().SingleInstance();
         }

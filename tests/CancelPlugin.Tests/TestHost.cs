@@ -37,8 +37,8 @@ namespace CancelPlugin.Tests
             host.CancelCauses.Add(DeleteData);
 
             CancelPluginEntry.AddHost(host, new LoggerConfiguration().CreateLogger());
-            ServiceProvider.AddSingleTone<IConfigurationService, ConfigurationService>();
-            ServiceProvider.AddSingleTone<IOrderService, OrderService>();
+            ServiceProvider.AddSingleton<IConfigurationService, ConfigurationService>();
+            ServiceProvider.AddSingleton<IOrderService, OrderService>();
             PluginContext.Initializing(ServiceProvider.Container);
             return host;
         }
